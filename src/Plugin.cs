@@ -126,6 +126,7 @@ namespace CatChecker.PluginBasisinfo
             control.myPlugin = m_callback;
             control.conf = new XMLConfParser(name.ToLower(), false);
             UserControl ucontrol = (UserControl)control;
+            this.attachTextBoxKeyDownHandler(ucontrol);
 
             ((mainDialog)m_frm).addTabPage(ref ucontrol, this.name, this.description);
         }
@@ -166,9 +167,21 @@ namespace CatChecker.PluginBasisinfo
                 return;
             }
 
-            // Marking the key handled stops the text box from processing any key not allowed
-            // above.
-            e.Handled = true;
+            // Suppressing the key press stops the text box from processing any key not allowed
+            // above; marking the key handled alone would still let a typed character through.
+            e.SuppressKeyPress = true;
+        }
+
+        private void attachTextBoxKeyDownHandler(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is TextBox)
+                {
+                    child.KeyDown += new KeyEventHandler(textBox_KeyDownHandler);
+                }
+                this.attachTextBoxKeyDownHandler(child);
+            }
         }
 
         /// <summary>

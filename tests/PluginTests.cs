@@ -238,7 +238,7 @@ namespace CatChecker.Tests
         }
 
         [Fact]
-        public void textFieldsPassOnlyArrowsCtrlAAndCtrlC()
+        public void textFieldsSuppressTypingButPassArrowsAndCtrlC()
         {
             startAll();
             foreach (TextBox textBox in new TextBox[] { tab.getTxtHostname(), tab.getTxtHANI() })

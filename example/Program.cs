@@ -38,6 +38,10 @@ namespace CatChecker.Example
             mainDialog dialog = new mainDialog(configurations);
 
             IPlugin plugin = new Plugin();
+            plugin.StateChanged += delegate(string name, state state)
+            {
+                Console.WriteLine(name + " changed to " + state);
+            };
             Form frm = dialog;
             LoginItem loginItem = new LoginItem();
             plugin.Start(dialog, ref frm, ref loginItem);

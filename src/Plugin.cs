@@ -58,7 +58,8 @@ namespace CatChecker.PluginBasisinfo
         /// Folds one test result into the overall plugin state. From notAvailable or success, the
         /// incoming state replaces the current one. From warning, only error replaces it. Any other
         /// current state, error included, is left as it is. So results success, warning, success
-        /// give warning, and warning followed by error gives error.
+        /// give warning, and warning followed by error gives error. StateChanged is raised with the
+        /// new state whenever the overall state changes.
         /// </summary>
         private void updatePluginState(state state)
         {
@@ -78,6 +79,11 @@ namespace CatChecker.PluginBasisinfo
             else if ((m_state == state.warning) && (state == state.error))
             {
                 m_state = state.error;
+            }
+
+            if ((m_state != stateOrg) && (StateChanged != null))
+            {
+                StateChanged(this.name, m_state);
             }
         }
 

@@ -13,6 +13,7 @@ namespace CatChecker.PluginLibrary
         string name { get; }
         string description { get; }
         state state { get; }
+        event StateChangedEventHandler StateChanged;
         void Start(ICallback callback, ref Form frm, ref LoginItem id);
         void initUI();
         void resetUI();

@@ -201,6 +201,8 @@ namespace CatChecker.Tests
         public void overallStateFoldsResults()
         {
             startAll();
+            List<string> changes = new List<string>();
+            plugin.StateChanged += delegate(string name, state state) { changes.Add(name + ": " + state); };
             publish(2, state.success, "", null);
             publish(3, state.warning, "", null);
             publish(4, state.success, "", null);
@@ -210,6 +212,7 @@ namespace CatChecker.Tests
             publish(13, state.success, "", null);
             publish(23, state.warning, "", null);
             Assert.Equal(state.error, plugin.state);
+            Assert.Equal(new[] { "Basisinfo: success", "Basisinfo: warning", "Basisinfo: error" }, changes);
         }
 
         [Fact]

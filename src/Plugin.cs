@@ -556,16 +556,16 @@ namespace CatChecker.PluginBasisinfo
                 this.updatePluginState(testResult.state);
                 this.updateKonfigurationTabState("tabPageHANI", testResult.state);
 
-                KeyValueDataTable test = (KeyValueDataTable)testResult.resultData;
+                KeyValueDataTable haniData = (KeyValueDataTable)testResult.resultData;
 
                 control.Invoke(new PluginBasisInfoControl.UpdateTextHandler(control.UpdateTextControl), new object[] { control.getTxtHANI(), testResult.message });
                 control.Invoke(new PluginBasisInfoControl.UpdateStateviewHandler(control.UpdateStateviewer), new object[] { control.getStvHANI(), testResult.state });
 
                 // A null table leaves the grid unchanged, although the message and state above are
                 // still shown.
-                if (test != null)
+                if (haniData != null)
                 {
-                    control.Invoke(new PluginBasisInfoControl.UpdateDataGridViewHandler(control.UpdateDataGridView), new object[] { control.getDgvHANI(), test });
+                    control.Invoke(new PluginBasisInfoControl.UpdateDataGridViewHandler(control.UpdateDataGridView), new object[] { control.getDgvHANI(), haniData });
                 }
             }
             catch (InvalidOperationException)
